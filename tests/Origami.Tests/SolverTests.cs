@@ -50,4 +50,61 @@ public class SolverTests
         state.SetExclusive(RigidOrigamiStateFlags.RigidMode, RigidOrigamiStateFlags.Fold | RigidOrigamiStateFlags.UnFold);
         Assert.Equal(RigidOrigamiStateFlags.None, state.Flags);
     }
+
+    private static CMesh Triangle()
+    {
+        return new CMesh(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0) }, new List<int[]> { new[] { 0, 1, 2 } });
+    }
+
+    [Fact]
+    public void ConstraintModeAddsRowsScaledByStrength()
+    {
+        var mesh = Triangle();
+        var constraint = new CylindricallyPeriodic(0, 1);
+        var solver = new PeriodicRigidOrigami(mesh, new List<Constraint> { constraint }, new List<CylindricallyPeriodic>());
+        var none = Vector<double>.Build.Dense(mesh.DOF + 2);
+
+        Assert.Equal(0, solver.NRSolve(none, 0, 0, 0));
+        solver.State.Set(RigidOrigamiStateFlags.ConstraintMode, true);
+        double unit = solver.NRSolve(none, 0, 0, 0);
+        constraint.Strength = 3;
+        Assert.Equal(9 * unit, solver.NRSolve(none, 0, 0, 0), 9);
+        Assert.True(unit > 0);
+        Assert.True(solver.NRSolve(none, 1e-20, 20, 100) <= 1e-20);
+    }
+
+    [Fact]
+    public void NullPeriodicConstraintAddsNoRows()
+    {
+        var mesh = Triangle();
+        var periodic = new List<CylindricallyPeriodic> { new CylindricallyPeriodic(0, 1) };
+        var none = Vector<double>.Build.Dense(mesh.DOF + 2);
+        double without = new PeriodicRigidOrigami(mesh, new List<Constraint>(), periodic).NRSolve(none, 0, 0, 0);
+        periodic.Insert(0, null);
+        var solver = new PeriodicRigidOrigami(mesh, new List<Constraint>(), periodic);
+
+        Assert.Equal(without, solver.NRSolve(none, 0, 0, 0));
+        Assert.True(solver.NRSolve(none, 1e-20, 20) <= 1e-20);
+    }
+
+    [Fact]
+    public void RecordModeKeepsACopyPerSolve()
+    {
+        var mesh = Triangle();
+        var solver = new RigidOrigami(mesh, new List<Constraint>());
+        solver.State.Set(RigidOrigamiStateFlags.RigidMode, true);
+        var push = Vector<double>.Build.Dense(mesh.DOF);
+        push[0] = 0.1;
+
+        solver.NRSolve(push, 1e-16, 20, 10);
+        Assert.Empty(solver.RecordedMeshPoints);
+        solver.State.Set(RigidOrigamiStateFlags.RecordMode, true);
+        solver.NRSolve(push, 1e-16, 20, 10);
+        var first = mesh.Vertices[0];
+        solver.NRSolve(push, 1e-16, 20, 10);
+
+        Assert.Equal(2, solver.RecordedMeshPoints.Count);
+        Assert.Equal(first, solver.RecordedMeshPoints[0][0]);
+        Assert.NotEqual(first, mesh.Vertices[0]);
+    }
 }
