@@ -27,12 +27,12 @@ public class RigidOrigami
 
     public double NRSolve(Vector<double> initialMoveVector, double threshold, int iterationMax, int inner)
     {
-        Move(Solve(initialMoveVector, inner));
-        var error = Vector<double>.Build.DenseOfArray(Errors());
+        Move(Solve(initialMoveVector, inner, Errors()));
+        var error = Errors();
         for (int i = 0; i < iterationMax && error * error > threshold; i++)
         {
-            Move(Solve(Vector<double>.Build.Dense(initialMoveVector.Count), inner));
-            error = Vector<double>.Build.DenseOfArray(Errors());
+            Move(Solve(Vector<double>.Build.Dense(initialMoveVector.Count), inner, error));
+            error = Errors();
         }
         if (State.Has(RigidOrigamiStateFlags.RecordMode))
         {
@@ -76,16 +76,16 @@ public class RigidOrigami
         return modes.Where(mode => mode.IsEnabled);
     }
 
-    private double[] Errors()
+    private Vector<double> Errors()
     {
-        return EnabledModes().SelectMany(mode => mode.GetErrors()).ToArray();
+        return Vector<double>.Build.DenseOfEnumerable(EnabledModes().SelectMany(mode => mode.GetErrors()));
     }
 
     /// <summary>
-    /// Conjugate gradient on the normal equations of J d = -E, started at start: the least-squares
-    /// move nearest to start.
+    /// Conjugate gradient on the normal equations of J d = -error, started at start: the
+    /// least-squares move nearest to start.
     /// </summary>
-    private Vector<double> Solve(Vector<double> start, int steps)
+    private Vector<double> Solve(Vector<double> start, int steps, Vector<double> error)
     {
         var elements = new List<Tuple<int, int, double>>();
         int rows = 0;
@@ -96,7 +96,7 @@ public class RigidOrigami
         }
         var jacobian = Matrix<double>.Build.SparseOfIndexed(rows, start.Count, elements);
         var move = start.Clone();
-        var residual = -Vector<double>.Build.DenseOfArray(Errors()) - jacobian * move;
+        var residual = -error - jacobian * move;
         var gradient = jacobian.TransposeThisAndMultiply(residual);
         var direction = gradient.Clone();
         double norm = gradient * gradient;
