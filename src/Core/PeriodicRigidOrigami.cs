@@ -20,7 +20,7 @@ public class PeriodicRigidOrigami : RigidOrigami
         
         public List<CylindricallyPeriodic> PeriodicConstraints { get; set; }
 
-        protected override System.Collections.Generic.IEnumerable<double> EnumerateAdditionalErrors()
+        protected override IEnumerable<double> EnumerateAdditionalErrors()
         {
             if (PeriodicConstraints == null)
             {
@@ -52,7 +52,7 @@ public class PeriodicRigidOrigami : RigidOrigami
             }
         }
 
-        protected override System.Collections.Generic.IEnumerable<SparseMatrixBuilder> EnumerateAdditionalJacobians()
+        protected override IEnumerable<SparseMatrixBuilder> EnumerateAdditionalJacobians()
         {
             if (PeriodicConstraints == null)
             {
